@@ -83,12 +83,10 @@ public class GameManager : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        // ShowNews reads NewsToShow before it is set to 0 below, so the first item shown depends
-        // on the value already in NewsToShow.
         AnswerGO.SetActive(false);
         ResultsGO.SetActive(false);
-        ShowNews();
         NewsToShow = 0;
+        ShowNews();
         //VALORE GLOBALE
         Tradizionalisti = 5; Militaristi = 5; Populisti = 5; Imprenditori = 5;
 
@@ -133,10 +131,10 @@ public class GameManager : MonoBehaviour
         // the other three reaction flags, so only one faction ends up pleased. Unsupport clears
         // nothing, so one faction can also be marked displeased.
         CurrentTweet = News[NewsToShow]; if (Option == 0)
-        { OptionSelected = Option; if (CurrentTweet.Influence1[0] >= 1) { for (int i = 0; i < CurrentTweet.Influence1[0]; i++) { Support(0); } } else if (CurrentTweet.Influence1[1] == 1) { for (int i = 0; i < CurrentTweet.Influence1[0]; i++) { Support(1); } } else if (CurrentTweet.Influence1[2] == 1) { for (int i = 0; i < CurrentTweet.Influence1[0]; i++) { Support(2); } } else if (CurrentTweet.Influence1[3] == 1) { for (int i = 0; i < CurrentTweet.Influence1[0]; i++) { Support(3); } }
+        { OptionSelected = Option; if (CurrentTweet.Influence1[0] >= 1) { for (int i = 0; i < CurrentTweet.Influence1[0]; i++) { Support(0); } } else if (CurrentTweet.Influence1[1] >= 1) { for (int i = 0; i < CurrentTweet.Influence1[1]; i++) { Support(1); } } else if (CurrentTweet.Influence1[2] >= 1) { for (int i = 0; i < CurrentTweet.Influence1[2]; i++) { Support(2); } } else if (CurrentTweet.Influence1[3] >= 1) { for (int i = 0; i < CurrentTweet.Influence1[3]; i++) { Support(3); } }
             // Only the first faction with -1 loses a point.
             if (CurrentTweet.Influence1[0] == -1) { Unsupport(0); } else if (CurrentTweet.Influence1[1] == -1) { Unsupport(1); } else if (CurrentTweet.Influence1[2] == -1) { Unsupport(2); } else if (CurrentTweet.Influence1[3] == -1) { Unsupport(3); } }
-        else { OptionSelected = Option; if (CurrentTweet.Influence2[0] == 1) { for (int i = 0; i < CurrentTweet.Influence1[0]; i++) { Support(0); } } else if (CurrentTweet.Influence2[1] == 1) { for (int i = 0; i < CurrentTweet.Influence1[0]; i++) { Support(1); } } else if (CurrentTweet.Influence2[2] == 1) { for (int i = 0; i < CurrentTweet.Influence1[0]; i++) { Support(2); } } else if (CurrentTweet.Influence2[3] == 1) { for (int i = 0; i < CurrentTweet.Influence1[0]; i++) { Support(3); } }
+        else { OptionSelected = Option; if (CurrentTweet.Influence2[0] >= 1) { for (int i = 0; i < CurrentTweet.Influence2[0]; i++) { Support(0); } } else if (CurrentTweet.Influence2[1] >= 1) { for (int i = 0; i < CurrentTweet.Influence2[1]; i++) { Support(1); } } else if (CurrentTweet.Influence2[2] >= 1) { for (int i = 0; i < CurrentTweet.Influence2[2]; i++) { Support(2); } } else if (CurrentTweet.Influence2[3] >= 1) { for (int i = 0; i < CurrentTweet.Influence2[3]; i++) { Support(3); } }
             if (CurrentTweet.Influence2[0] == -1) { Unsupport(0); } else if (CurrentTweet.Influence2[1] == -1) { Unsupport(1); } else if (CurrentTweet.Influence2[2] == -1) { Unsupport(2); } else if (CurrentTweet.Influence2[3] == -1) { Unsupport(3); } }
         ShowReact();
     }
@@ -168,17 +166,15 @@ public class GameManager : MonoBehaviour
             // nothing.
             if (TradizionalistiReaction == -1)
             {
-                // Random.Range with ints excludes the max, so with a length of 5 the index is 0 to
-                // 3.
-                if (Tradizionalisti <= 3) { PublishReaction(0, LowReactionFL[Random.Range(0, LowReactionFL.Length - 1)]); }
-                else if (Tradizionalisti <= 7) { PublishReaction(0, MidReactionFL[Random.Range(0, LowReactionFL.Length - 1)]); }
-                else if (Tradizionalisti <= 10) { PublishReaction(0, HighReactionFL[Random.Range(0, LowReactionFL.Length - 1)]); }
+                if (Tradizionalisti <= 3) { PublishReaction(0, LowReactionFL[Random.Range(0, LowReactionFL.Length)]); }
+                else if (Tradizionalisti <= 7) { PublishReaction(0, MidReactionFL[Random.Range(0, MidReactionFL.Length)]); }
+                else if (Tradizionalisti <= 10) { PublishReaction(0, HighReactionFL[Random.Range(0, HighReactionFL.Length)]); }
             }
             else if (TradizionalistiReaction == 1)
             {
-                if (Tradizionalisti <= 3) { PublishReaction(0, LowReactionFH[Random.Range(0, LowReactionFL.Length - 1)]); }
-                else if (Tradizionalisti <= 7) { PublishReaction(0, MidReactionFH[Random.Range(0, LowReactionFL.Length - 1)]); }
-                else if (Tradizionalisti <= 10) { PublishReaction(0, HighReactionFH[Random.Range(0, LowReactionFL.Length - 1)]); }
+                if (Tradizionalisti <= 3) { PublishReaction(0, LowReactionFH[Random.Range(0, LowReactionFH.Length)]); }
+                else if (Tradizionalisti <= 7) { PublishReaction(0, MidReactionFH[Random.Range(0, MidReactionFH.Length)]); }
+                else if (Tradizionalisti <= 10) { PublishReaction(0, HighReactionFH[Random.Range(0, HighReactionFH.Length)]); }
             }
         }
         yield return new WaitForSeconds(1f);
@@ -189,15 +185,15 @@ public class GameManager : MonoBehaviour
             HowManyReactions++;
             if (MilitaristiReaction == -1)
             {
-                if (Militaristi <= 3) { PublishReaction(1, LowReactionFL[Random.Range(0, LowReactionFL.Length - 1)]); }
-                else if (Militaristi <= 7) { PublishReaction(1, MidReactionFL[Random.Range(0, LowReactionFL.Length - 1)]); }
-                else if (Militaristi <= 10) { PublishReaction(1, HighReactionFL[Random.Range(0, LowReactionFL.Length - 1)]); }
+                if (Militaristi <= 3) { PublishReaction(1, LowReactionFL[Random.Range(0, LowReactionFL.Length)]); }
+                else if (Militaristi <= 7) { PublishReaction(1, MidReactionFL[Random.Range(0, MidReactionFL.Length)]); }
+                else if (Militaristi <= 10) { PublishReaction(1, HighReactionFL[Random.Range(0, HighReactionFL.Length)]); }
             }
             else if (MilitaristiReaction == 1)
             {
-                if (Militaristi <= 3) { PublishReaction(1, LowReactionFH[Random.Range(0, LowReactionFL.Length - 1)]); }
-                else if (Militaristi <= 7) { PublishReaction(1, MidReactionFH[Random.Range(0, LowReactionFL.Length - 1)]); }
-                else if (Militaristi <= 10) { PublishReaction(1, HighReactionFH[Random.Range(0, LowReactionFL.Length - 1)]); }
+                if (Militaristi <= 3) { PublishReaction(1, LowReactionFH[Random.Range(0, LowReactionFH.Length)]); }
+                else if (Militaristi <= 7) { PublishReaction(1, MidReactionFH[Random.Range(0, MidReactionFH.Length)]); }
+                else if (Militaristi <= 10) { PublishReaction(1, HighReactionFH[Random.Range(0, HighReactionFH.Length)]); }
             }
         }
         yield return new WaitForSeconds(1f);
@@ -208,34 +204,33 @@ public class GameManager : MonoBehaviour
             HowManyReactions++;
             if (PopulistiReaction == -1)
             {
-                if (Populisti <= 3) { PublishReaction(2, LowReactionFL[Random.Range(0, LowReactionFL.Length - 1)]); }
-                else if (Populisti <= 7) { PublishReaction(2, MidReactionFL[Random.Range(0, LowReactionFL.Length - 1)]); }
-                else if (Populisti <= 10) { PublishReaction(2, HighReactionFL[Random.Range(0, LowReactionFL.Length - 1)]); }
+                if (Populisti <= 3) { PublishReaction(2, LowReactionFL[Random.Range(0, LowReactionFL.Length)]); }
+                else if (Populisti <= 7) { PublishReaction(2, MidReactionFL[Random.Range(0, MidReactionFL.Length)]); }
+                else if (Populisti <= 10) { PublishReaction(2, HighReactionFL[Random.Range(0, HighReactionFL.Length)]); }
             }
             else if (PopulistiReaction == 1)
             {
-                if (Populisti <= 3) { PublishReaction(2, LowReactionFH[Random.Range(0, LowReactionFL.Length - 1)]); }
-                else if (Populisti <= 7) { PublishReaction(2, MidReactionFH[Random.Range(0, LowReactionFL.Length - 1)]); }
-                else if (Populisti <= 10) { PublishReaction(2, HighReactionFH[Random.Range(0, LowReactionFL.Length - 1)]); }
+                if (Populisti <= 3) { PublishReaction(2, LowReactionFH[Random.Range(0, LowReactionFH.Length)]); }
+                else if (Populisti <= 7) { PublishReaction(2, MidReactionFH[Random.Range(0, MidReactionFH.Length)]); }
+                else if (Populisti <= 10) { PublishReaction(2, HighReactionFH[Random.Range(0, HighReactionFH.Length)]); }
             }
         }
         yield return new WaitForSeconds(1f);
         //REACTION IMPRENDITORI
         if (ImprenditoriReaction != 0)
         {
+            HowManyReactions++;
             if (ImprenditoriReaction == -1)
             {
-                // Here the counter rises only for a displeased reaction.
-                HowManyReactions++;
-                if (Imprenditori <= 3) { PublishReaction(3, LowReactionFL[Random.Range(0, LowReactionFL.Length - 1)]); }
-                else if (Imprenditori <= 7) { PublishReaction(3, MidReactionFL[Random.Range(0, LowReactionFL.Length - 1)]); }
-                else if (Imprenditori <= 10) { PublishReaction(3, HighReactionFL[Random.Range(0, LowReactionFL.Length - 1)]); }
+                if (Imprenditori <= 3) { PublishReaction(3, LowReactionFL[Random.Range(0, LowReactionFL.Length)]); }
+                else if (Imprenditori <= 7) { PublishReaction(3, MidReactionFL[Random.Range(0, MidReactionFL.Length)]); }
+                else if (Imprenditori <= 10) { PublishReaction(3, HighReactionFL[Random.Range(0, HighReactionFL.Length)]); }
             }
             if (ImprenditoriReaction == 1)
             {
-                if (Imprenditori <= 3) { PublishReaction(3, LowReactionFH[Random.Range(0, LowReactionFL.Length - 1)]); }
-                else if (Imprenditori <= 7) { PublishReaction(3, MidReactionFH[Random.Range(0, LowReactionFL.Length - 1)]); }
-                else if (Imprenditori <= 10) { PublishReaction(3, HighReactionFH[Random.Range(0, LowReactionFL.Length - 1)]); }
+                if (Imprenditori <= 3) { PublishReaction(3, LowReactionFH[Random.Range(0, LowReactionFH.Length)]); }
+                else if (Imprenditori <= 7) { PublishReaction(3, MidReactionFH[Random.Range(0, MidReactionFH.Length)]); }
+                else if (Imprenditori <= 10) { PublishReaction(3, HighReactionFH[Random.Range(0, HighReactionFH.Length)]); }
             }
         }
     }
@@ -334,9 +329,9 @@ public class GameManager : MonoBehaviour
         commenti.Clear();
         // Stops a React still running so it cannot post into the cleared view.
         StopAllCoroutines();
-        // With 5 news items, indices 1 to 3 are shown from here. When the index reaches 4, the
-        // results appear instead.
-        if (NewsToShow < News.Length - 1) { ShowNews(); }
+        // Every news item is shown in turn. When the index passes the last one, the results appear
+        // instead.
+        if (NewsToShow < News.Length) { ShowNews(); }
         else
         {
             ReactionGO.SetActive(false);

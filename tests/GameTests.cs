@@ -1,4 +1,4 @@
-// One test a job, through the example's scenes and commands, reading what they print and the objects' state.
+// Tests of the game through the example's scenes and commands, reading what they print and the objects' state.
 using System;
 using System.IO;
 using System.Linq;
@@ -12,7 +12,11 @@ public class GameTests
     static GameManager GM => UnityEngine.Object.FindObjectsOfType<GameManager>()[0];
     static Comment[] Comments => UnityEngine.Object.FindObjectsOfType<Comment>();
 
-    public GameTests() => Program.Start(Path.Combine(AppContext.BaseDirectory, "news.tsv"));
+    public GameTests() => Start("news.tsv");
+
+    static void Start(string data) => Program.Start(Path.Combine(AppContext.BaseDirectory, data));
+
+    static float[] Scores => new[] { GM.Tradizionalisti, GM.Militaristi, GM.Populisti, GM.Imprenditori };
 
     /// <summary>
     /// Runs the commands and returns the lines they print.
@@ -31,7 +35,7 @@ public class GameTests
         var lines = Run("play");
         Assert.Contains("NewsTxt text: The bishop asks for a holiday on every saint's day.", lines);
         Assert.Contains("sound gracchioIn", lines);
-        Assert.Equal(new[] { 5f, 5f, 5f, 5f }, new[] { GM.Tradizionalisti, GM.Militaristi, GM.Populisti, GM.Imprenditori });
+        Assert.Equal(new[] { 5f, 5f, 5f, 5f }, Scores);
         Assert.Empty(UnityEngine.Object.FindObjectsOfType<Scene>());
     }
 
@@ -50,7 +54,7 @@ public class GameTests
         Run("play", "reply");
         var lines = Run("option1");
         Assert.Contains("PostText text: Faith deserves its feasts.", lines);
-        Assert.Equal(new[] { 6f, 5f, 5f, 4f }, new[] { GM.Tradizionalisti, GM.Militaristi, GM.Populisti, GM.Imprenditori });
+        Assert.Equal(new[] { 6f, 5f, 5f, 4f }, Scores);
     }
 
     [Fact]
@@ -76,10 +80,11 @@ public class GameTests
     public void NextShowsTheFollowingNewsThenTheResults()
     {
         Run("play", "reply", "option1", "wait 4");
-        var lines = Run("next");
+        var shown = new[] { GM.NewsTxt.text }.ToList();
+        Run("next");
         Assert.Empty(Comments);
-        Assert.Contains("NewsTxt text: The generals want tanks on the main square for the parade.", lines);
-        while (!GM.ResultsGO.activeInHierarchy) Run("reply", "option2", "next");
+        while (!GM.ResultsGO.activeInHierarchy) { shown.Add(GM.NewsTxt.text); Run("reply", "option2", "next"); }
+        Assert.Equal(File.ReadLines(Path.Combine(AppContext.BaseDirectory, "news.tsv")).Select(l => l.Split('\t')[0]), shown);
         Assert.Equal(new[] { GM.Tradizionalisti / 10, GM.Militaristi / 10, GM.Populisti / 10, GM.Imprenditori / 10 },
             new[] { GM.Slider1.value, GM.Slider2.value, GM.Slider3.value, GM.Slider4.value });
     }
@@ -102,5 +107,50 @@ public class GameTests
         Assert.Equal(new[] { second }, Comments);
         Assert.Equal(new[] { "no comment 2 on screen", "no reply button on screen", "unknown command: jump" }, Run("close 2", "reply", "jump"));
         Assert.Equal(new[] { second }, Comments);
+    }
+
+    [Fact]
+    public void EachSupportCountsAsManyPointsAsItsInfluenceSays()
+    {
+        Start("rounds.tsv");
+        Run("play", "reply", "option1", "next", "reply", "option1");
+        Assert.Equal(new[] { 5f, 5f, 7f, 7f }, Scores);
+        Start("rounds.tsv");
+        Run("play", "reply", "option2", "next", "reply", "option2");
+        Assert.Equal(new[] { 8f, 7f, 5f, 5f }, Scores);
+    }
+
+    [Fact]
+    public void APleasedImprenditoriCommentIsPlacedBelowTheOneBefore()
+    {
+        Start("rounds.tsv");
+        Run("play", "reply", "option1", "wait 4");
+        Assert.Equal("Richard Westershire", Comments[1].Writer.text);
+        Assert.Equal(new Vector2(0, -100), Comments[1].GetComponent<RectTransform>().anchoredPosition);
+    }
+
+    [Fact]
+    public void EveryLineOfAPoolIsPicked()
+    {
+        var picked = Enumerable.Range(0, 20).Select(_ =>
+        {
+            Start("news.tsv");
+            Run("play");
+            GM.LowReactionFL = new[] { "low" };
+            GM.MidReactionFH = new[] { "a", "b" };
+            Run("reply", "option1", "wait 1");
+            return Comments[0].Text.text;
+        });
+        Assert.Equal(new[] { "a", "b" }, picked.Distinct().OrderBy(t => t));
+    }
+
+    [Fact]
+    public void TheGameStartsAtTheFirstItemWhateverNewsToShowHeld()
+    {
+        var build = Player.scenes[1];
+        Player.scenes[1] = () => { build(); GM.NewsToShow = 2; };
+        Run("play", "reply");
+        Assert.Equal(GM.News[0].NewsText, GM.NewsTxt.text);
+        Assert.Equal(GM.News[0].Option1, GM.Option1.text);
     }
 }

@@ -3,7 +3,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Globalization;
 using System.Linq;
 using System.Reflection;
 
@@ -167,7 +166,7 @@ namespace UnityEngine
         internal bool started;
         internal List<(IEnumerator routine, float wake)> routines = new List<(IEnumerator, float)>();
 
-        public static void print(object message) => Console.WriteLine(Convert.ToString(message, CultureInfo.InvariantCulture));
+        public static void print(object message) => Player.Show($"{message}");
 
         /// <summary>
         /// Runs the IEnumerator method of that name up to its first yield, and on as its waits end.
